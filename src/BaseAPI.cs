@@ -1,0 +1,19 @@
+using MideFen.DataAccess.Object;
+
+namespace MideFen.Intergration
+{
+    /// <summary>
+    /// Base type whose URL comes from Configurator.SEICAPI; subclasses may override ConstructApiUrl
+    /// to build a different address.
+    /// </summary>
+    public class BaseAPI
+    {
+        public virtual string ConstructApiUrl()
+        {
+            string url = string.Empty;
+            url = Configurator.SEICAPI;
+            return url;
+        }
+
+    }
+}

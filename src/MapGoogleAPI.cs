@@ -94,7 +94,7 @@ namespace MideFen.Intergration
             {
                 // language is concatenated into the format string, not passed as an argument, so a
                 // brace in it would make string.Format throw.
-                string url = @"https://maps.googleapis.com/maps/api/distancematrix/" + string.Format("json?mode=driving&language=" + language + "&origins={0},{1}&destinations={2},{3}", obj.OriginLatLng.Lat, obj.OriginLatLng.Lng, obj.DestinationLatLng[0].Lat,obj.DestinationLatLng[0].Lng);
+                string url = Configurator.ApiGoogleUrl + "distancematrix/" + string.Format("json?mode=driving&language=" + language + "&origins={0},{1}&destinations={2},{3}", obj.OriginLatLng.Lat, obj.OriginLatLng.Lng, obj.DestinationLatLng[0].Lat,obj.DestinationLatLng[0].Lng);
                 // The first destination is already in the URL, so the loop starts at 1 and joins
                 // the rest with "|". Example: three destinations give "destinations=a,b|c,d|e,f".
                 if (obj.DestinationLatLng.Count() > 0)
@@ -235,11 +235,10 @@ namespace MideFen.Intergration
             AmphurResponse result = new AmphurResponse();
             try
             {
-                string url = @"https://maps.googleapis.com/maps/api/geocode/" + string.Format("json?latlng={0},{1}&language=th", obj.Lat, obj.Lng);
-                // RequestURL records the key for logging, but the request itself is sent to the
-                // URL without the key.
+                string url = Configurator.ApiGoogleUrl + "geocode/" + string.Format("json?latlng={0},{1}&language=th", obj.Lat, obj.Lng);
+                // The request is sent to RequestURL, which carries the key.
                 result.RequestURL = url + "&key=" + Configurator.ApiGoogleKey;
-                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
+                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(result.RequestURL);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 using (var sr = new StreamReader(response.GetResponseStream()))
                 {
@@ -347,9 +346,9 @@ namespace MideFen.Intergration
             AmphurResponse result = new AmphurResponse();
             try
             {
-                string url = @"https://maps.googleapis.com/maps/api/geocode/" + string.Format("json?latlng={0},{1}&language=th", obj.Lat, obj.Lng);
+                string url = Configurator.ApiGoogleUrl + "geocode/" + string.Format("json?latlng={0},{1}&language=th", obj.Lat, obj.Lng);
                 result.RequestURL = url + "&key=" + Configurator.ApiGoogleKey;
-                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
+                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(result.RequestURL);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 using (var sr = new StreamReader(response.GetResponseStream()))
                 {
@@ -429,9 +428,9 @@ namespace MideFen.Intergration
             ProvinceResponse result = new ProvinceResponse();
             try
             {
-                string url = @"https://maps.googleapis.com/maps/api/geocode/" + string.Format("json?latlng={0},{1}&language=th", obj.Lat, obj.Lng);
+                string url = Configurator.ApiGoogleUrl + "geocode/" + string.Format("json?latlng={0},{1}&language=th", obj.Lat, obj.Lng);
                 result.RequestURL = url + "&key=" + Configurator.ApiGoogleKey;
-                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
+                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(result.RequestURL);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 using (var sr = new StreamReader(response.GetResponseStream()))
                 {

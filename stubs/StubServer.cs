@@ -1,4 +1,5 @@
-// Stand-in: a small web program that plays the task service (under /seic) for tests and the example.
+// Stand-in: a small web program that plays the task service (under /seic) and the map service
+// (under /maps/api/) for tests and the example.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Logging;
@@ -28,6 +29,7 @@ namespace MideFen.Stubs
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
             TaskService.Map(app);
+            MapService.Map(app);
             return app;
         }
     }

@@ -132,8 +132,9 @@ namespace MideFen.Stubs
             {
                 return null;
             }
-            JsonNode nearest = places.OrderBy(place => Distance(point, new[] { (double)place["lat"], (double)place["lng"] })).First();
-            return Distance(point, new[] { (double)nearest["lat"], (double)nearest["lng"] }) <= NearDistance ? nearest : null;
+            var nearest = places.Select(place => new { place, metres = Distance(point, new[] { (double)place["lat"], (double)place["lng"] }) })
+                .OrderBy(candidate => candidate.metres).First();
+            return nearest.metres <= NearDistance ? nearest.place : null;
         }
 
         /// <summary>

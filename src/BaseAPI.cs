@@ -10,9 +10,7 @@ namespace MideFen.Intergration
     {
         public virtual string ConstructApiUrl()
         {
-            string url = string.Empty;
-            url = Configurator.SEICAPI;
-            return url;
+            return Configurator.SEICAPI;
         }
 
     }

@@ -104,15 +104,8 @@ namespace MideFen.Intergration
         {
             var httpProcessor = new ApiHttpProcessor(token);
             var url = ApiUrlHelper.AppendUrlAsPath(apiUrl, "/tasks/assignments");
-            var headerKeyArray = new string[] { "Content-Type" };
-            var headerKeyValue = new string[] { "application/json" };
             url = ApiUrlHelper.AppendUrlAsPath(url, telnefen_task_id);
             url = ApiUrlHelper.AppendUrlAsPath(url, "/status");
-            // _obData is built but not sent; the anonymous object serialized below is what goes in
-            // the body.
-            List<KeyValuePair<string, string>> _obData = new List<KeyValuePair<string, string>>();
-            _obData.Add(new KeyValuePair<string, string>("claim_di_bike_task_ref", claim_di_bike_task_ref));
-            _obData.Add(new KeyValuePair<string, string>("status", status));
             // The anonymous object's property names become the JSON keys claim_di_bike_task_ref
             // and status.
             object record = new { claim_di_bike_task_ref, status };

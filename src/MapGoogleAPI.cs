@@ -249,12 +249,12 @@ namespace MideFen.Intergration
                         result.AmphurName = "";
                         result.DistrictName = "";
                         GoogleGeoCodeResponse obResult = JsonConvert.DeserializeObject<GoogleGeoCodeResponse>(responseText);
-                        List<results> obResult2 = obResult.results.Where(p => p.types.Contains("locality") && p.types.Contains("political")).ToList();
+                        List<results> obLocalityResults = obResult.results.Where(p => p.types.Contains("locality") && p.types.Contains("political")).ToList();
                         // The first path needs more than three address components; with three or
                         // fewer it uses the fallback search instead.
-                        if (obResult2.Count > 0 && obResult2[0].address_components.Count() > 3)
+                        if (obLocalityResults.Count > 0 && obLocalityResults[0].address_components.Count() > 3)
                         {
-                            foreach (address_component obAddress in obResult2[0].address_components)
+                            foreach (address_component obAddress in obLocalityResults[0].address_components)
                             {
                                 if (obAddress.types.Contains("administrative_area_level_2") && obAddress.types.Contains("political"))
                                 {
@@ -278,21 +278,21 @@ namespace MideFen.Intergration
                         else
                         {
                             // Fallback: the first result of any listed type is used; if none
-                            // matches, obResult1[0] throws and Result becomes false.
-                            List<results> obResult1 = obResult.results.Where(p => (p.types.Contains("sublocality_level_2") || p.types.Contains("administrative_area_level_2") || p.types.Contains("route")) || p.types.Contains("street_address")).ToList();
+                            // matches, obFallbackResults[0] throws and Result becomes false.
+                            List<results> obFallbackResults = obResult.results.Where(p => (p.types.Contains("sublocality_level_2") || p.types.Contains("administrative_area_level_2") || p.types.Contains("route")) || p.types.Contains("street_address")).ToList();
 
-                            for (int i = 0; i < obResult1[0].address_components.Count(); i++)
+                            for (int i = 0; i < obFallbackResults[0].address_components.Count(); i++)
                             {
-                                foreach (var typekey in obResult1[0].address_components[i].types)
+                                foreach (var typekey in obFallbackResults[0].address_components[i].types)
                                 {
                                     if (typekey == "sublocality_level_1" || typekey == "administrative_area_level_2")
                                     {
 
                                         // Components containing "ตำบล" are skipped, so a component
                                         // without that word is taken as the amphur.
-                                        if (obResult1[0].address_components[i].long_name.IndexOf("ตำบล") < 0)
+                                        if (obFallbackResults[0].address_components[i].long_name.IndexOf("ตำบล") < 0)
                                         {
-                                            result.AmphurName = obResult1[0].address_components[i].long_name;
+                                            result.AmphurName = obFallbackResults[0].address_components[i].long_name;
                                             if (result.AmphurName.IndexOf("แขวง") >= 0)
                                             {
                                                 int iPos = result.AmphurName.IndexOf("เขต");
@@ -301,7 +301,7 @@ namespace MideFen.Intergration
                                             }
                                             // Setting i to the count together with break ends both
                                             // loops at the first match.
-                                            i = obResult1[0].address_components.Count();
+                                            i = obFallbackResults[0].address_components.Count();
                                             break;
                                         }
                                     }
@@ -310,15 +310,15 @@ namespace MideFen.Intergration
                             }
                             // Second pass, separate from the first, so the district is found even
                             // when it comes before the amphur component.
-                            for (int i = 0; i < obResult1[0].address_components.Count(); i++)
+                            for (int i = 0; i < obFallbackResults[0].address_components.Count(); i++)
                             {
-                                foreach (var typekey in obResult1[0].address_components[i].types)
+                                foreach (var typekey in obFallbackResults[0].address_components[i].types)
                                 {
 
                                     if (typekey == "sublocality_level_2" || typekey == "locality")
                                     {
-                                        result.DistrictName = obResult1[0].address_components[i].long_name;
-                                        i = obResult1[0].address_components.Count();
+                                        result.DistrictName = obFallbackResults[0].address_components[i].long_name;
+                                        i = obFallbackResults[0].address_components.Count();
                                         break;
 
                                     }
